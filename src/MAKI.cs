@@ -276,7 +276,7 @@ public class MAKI : STATUS
         for (int A = 0; A < WALLS.Length; A++)
         {
             WALLS[A].GetComponent<Renderer>().material = MAT;
-            WALLS[A].GetComponent<Renderer>().material.mainTexture = WALL_TEXTURE[Random.Range(0, WALL_TEXTURE.Length - 1)];
+            WALLS[A].GetComponent<Renderer>().material.mainTexture = WALL_TEXTURE[Random.Range(0, WALL_TEXTURE.Length)];
         }
 
         GameObject[] CEIL = GameObject.FindGameObjectsWithTag("CEIL");
@@ -519,7 +519,7 @@ public class MAKI : STATUS
 
                     HAND.Play("HAND");
                     SOM.PlayOneShot(SONS[1]);
-                    Destroy(RIG, 3);
+                    Destroy(RIG.gameObject, 3);
                 }
             }
 
