@@ -10,6 +10,7 @@ public class DOOR : MonoBehaviour {
 	bool SHOW2;
 	bool ATV;
    bool DEFAULT_INFO;
+   bool CHANGING;
   
    GameObject PLAYER;
    public GUISkin SKIN;
@@ -42,8 +43,8 @@ public class DOOR : MonoBehaviour {
 
 
 
-        // Cleared at once so each true ATV starts one CHANGE.
-        if (ATV) { StartCoroutine(CHANGE()); ATV = false; }
+        // ATV is set again each frame at the door, so CHANGING lets only the first start CHANGE.
+        if (ATV && !CHANGING) { StartCoroutine(CHANGE()); ATV = false; CHANGING = true; }
 
       
    }

@@ -46,14 +46,15 @@ public class ENEMY : MonoBehaviour {
              if(Vector3.Distance(PLAYER.transform.position,transform.position)<1.2f && PDA)StartCoroutine(ATK());
          }
       }else//MORRER
-      {if(INTRO)
+      {if(NV)
          {NV.isStopped=true;
           Destroy(NV);
           Destroy(GetComponent<CapsuleCollider>());
           GetComponent<Animator>().Play("m0_dead");
           Instantiate(FX,transform.position,Quaternion.identity);
           STA.STATUS.XP+=35;
-          // Clearing INTRO makes this block, and its 35 XP, run only once.
+          // NV is gone after this frame, so this block, and its 35 XP, run only once, with or
+          // without the intro.
           INTRO=false;
           Destroy(gameObject,1);
          }

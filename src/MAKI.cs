@@ -375,8 +375,8 @@ public class MAKI : STATUS
         // For example, a 16-pixel width gives a scale of 1.39, which is about 13.9 units.
         SURFACE.transform.localScale = new Vector3(LEVEL[INDEX_LEVEL].width * 1f / 11.51f, 1, LEVEL[INDEX_LEVEL].height * 1f / 11.51f);
         SURFACE.transform.position = new Vector3(7.0f, -0.04f, 7.0f);
-        SURFACE.AddComponent<NavMeshSurface>().BuildNavMesh();
-        SURFACE.GetComponent<NavMeshSurface>().layerMask = LAYER;
+        SURFACE.AddComponent<NavMeshSurface>().layerMask = LAYER;
+        SURFACE.GetComponent<NavMeshSurface>().BuildNavMesh();
         SURFACE.GetComponent<Renderer>().material = MAT3;
         SURFACE.name = "SURFACE";
         SURFACE.transform.parent = GameObject.Find("ALL").transform;
@@ -386,13 +386,11 @@ public class MAKI : STATUS
 
     public void NSTAT()
     {
-        GameObject[] GROUNDS = GameObject.FindGameObjectsWithTag("GROUND");
-
-        for (int A = 0; A < GROUNDS.Length; A++)
+        for (int A = 0; A < POS.Length; A++)
         {
             if (LEVEL_COLORS[A] == Color.white)
             {
-                GameObject NSTATUE = Instantiate(OBJ[4], GROUNDS[A].transform.position + new Vector3(0, 0, 0), Quaternion.identity);
+                GameObject NSTATUE = Instantiate(OBJ[4], POS[A] + new Vector3(0, 0, 0), Quaternion.identity);
 
                 NSTATUE.transform.eulerAngles = new Vector3(270, 0, 0);
                 NSTATUE.tag = "WALL";
@@ -434,7 +432,8 @@ public class MAKI : STATUS
         {
             COMANDOS();
 
-            if (Input.GetKeyDown(KeyCode.Space))
+            // While paused, time stands still and WA's wait would never end.
+            if (Input.GetKeyDown(KeyCode.Space) && !MENU)
                 PASS();
 
             if (STARTF)
@@ -615,8 +614,7 @@ public class MAKI : STATUS
     }
 
     /// <summary>
-    /// This tears the current level down and loads the next one. INDEX_LEVEL must stay within
-    /// LEVEL, or MAK_GRID fails.
+    /// This tears the current level down and loads the next one; after the last, the first again.
     /// </summary>
     public void PASS()
     {
@@ -748,7 +746,7 @@ public class MAKI : STATUS
     /// </summary>
     IEnumerator WA()
     {
-        INDEX_LEVEL++;
+        INDEX_LEVEL = (INDEX_LEVEL + 1) % LEVEL.Length;
         POS = new Vector3[0];
         LEVEL_COLORS = new Color[0];
 

@@ -16,8 +16,8 @@ public class GameTests
         "#.##.#.#.#",
         "#..I.E...#",
         "#.##C###.#",
-        "#3...,..4#",
-        "#.#####D.#",
+        "#3......4#",
+        "#S#####DS#",
         "##########",
     };
 
@@ -69,6 +69,7 @@ public class GameTests
         Near(At('I') + V(0, .5f, 0), Object.FindObjectsOfType<LOOK>().Single().transform.position);
         Near(At('C') + V(0, .5f, 0), Tagged("WALL_CRACKED").Single().transform.position);
         Near(At('E'), Tagged("ENEMY").Single().transform.position);
+        Assert.Equal(Sorted(cells.Where(c => FLOOR0[7 - (int)c.z][(int)c.x] == 'S')), Places(Tagged("WALL").Where(g => g.name == "STATUE").ToArray()));
         Assert.All(Tagged("GROUND"), g => Assert.Contains(g.GetComponent<Renderer>().material.mainTexture, Maki.GROUND_TEXTURE));
         Texture[] walls = Tagged("WALL").Where(g => g.name == "WALL").Select(g => g.GetComponent<Renderer>().material.mainTexture).ToArray();
         Assert.Equal(Maki.WALL_TEXTURE.OrderBy(t => t.GetHashCode()), walls.Distinct().OrderBy(t => t.GetHashCode()));
@@ -218,8 +219,10 @@ public class GameTests
         Maki.KEYS = new[] { 1, 1, 1, 1 };
         STATUS.HP = 50;
         Player.position = door;
-        Game.Type("");
+        Game.Type("Start");
         Assert.Equal("...Changing levels...", Dados);
+        Game.Type("x10");
+        Game.Type("Start");
         Game.Type("x120");
         Assert.True(Maki.SCREEN.activeSelf);
         Assert.Empty(Tagged("GROUND"));
@@ -245,15 +248,18 @@ public class GameTests
     }
 
     [Fact]
-    public void TwoSpellsKillAnEnemyForThirtyFiveXpOnce()
+    public void TwoSpellsKillAnEnemyForThirtyFiveXpOnceEvenBeforeItsIntro()
     {
         Player.position = At('I') + V(0, .5f, 0);
+        Game.Type("");
+        Player.position = At('I') + V(-2, .5f, 0);
         Player.eulerAngles = V(0, 90, 0);
         Game.Type("x2");
         ENEMY enemy = Object.FindObjectsOfType<ENEMY>().Single();
+        Assert.False(enemy.INTRO);
         Game.Type("R1");
         Game.Type("");
-        Game.Type("R1 x30");
+        Game.Type("R1 x150");
         Assert.True(enemy.HP <= 0);
         Assert.Equal(35, STATUS.XP);
         Assert.NotNull(GameObject.Find("DEATH_FX"));
@@ -280,13 +286,21 @@ public class GameTests
     }
 
     [Fact]
-    public void SpaceBringsFloorOne()
+    public void SpaceBringsFloorOneThenFloorZeroButNotWhilePaused()
     {
+        Game.Type("Start");
+        Game.Type("Space");
+        Assert.False(Maki.SCREEN.activeSelf);
+        Game.Type("Start");
         Game.Type("Space");
         Assert.True(Maki.SCREEN.activeSelf);
         Assert.Empty(Tagged("GROUND"));
         Game.Type("x61");
         Assert.Equal(23, Tagged("GROUND").Length);
         Near(V(3, .5f, 3), Player.position);
+        Game.Type("");
+        Game.Type("Space");
+        Game.Type("x61");
+        Assert.Equal(33, Tagged("GROUND").Length);
     }
 }
