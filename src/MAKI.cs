@@ -100,12 +100,12 @@ public class MAKI : STATUS
         // y. In a 16×16 image, pixel (2,3) becomes cell 35 at world (2,0,3).
         POS = new Vector3[LEVEL[INDEX_LEVEL].width * LEVEL[INDEX_LEVEL].height];
         LEVEL_COLORS = new Color[LEVEL[INDEX_LEVEL].width * LEVEL[INDEX_LEVEL].height];
-        for (int AXISX = 0; AXISX < LEVEL[INDEX_LEVEL].width; AXISX++)
+        for (int X = 0; X < LEVEL[INDEX_LEVEL].width; X++)
         {
-            for (int AXISY = 0; AXISY < LEVEL[INDEX_LEVEL].height; AXISY++)
+            for (int Y = 0; Y < LEVEL[INDEX_LEVEL].height; Y++)
             {
-                LEVEL_COLORS[INDEX] = LEVEL[INDEX_LEVEL].GetPixel(AXISX, AXISY);
-                POS[INDEX] = new Vector3(AXISX, 0, AXISY);
+                LEVEL_COLORS[INDEX] = LEVEL[INDEX_LEVEL].GetPixel(X, Y);
+                POS[INDEX] = new Vector3(X, 0, Y);
 
                 INDEX++;
             }
@@ -588,13 +588,13 @@ public class MAKI : STATUS
 
     public void HITS(int DANO)
     {
-        StartCoroutine(H(DANO));
+        StartCoroutine(DAMAGE(DANO));
     }
 
     /// <summary>
     /// The damage is applied 0.4 s after the hit call. The red flash then fades out in Update.
     /// </summary>
-    IEnumerator H(int DANO)
+    IEnumerator DAMAGE(int DANO)
     {
         yield return new WaitForSeconds(.4f);
         HP -= DANO;
