@@ -239,7 +239,7 @@ public class MAKI : STATUS
                 PLAYER.transform.parent = GameObject.Find("ALL").transform;
                 PLAYER.name = "PLAYER";
                 PLAYER.tag = "Player";
-                PLAYER.AddComponent<Rigidbody>().freezeRotation = true; ;
+                PLAYER.AddComponent<Rigidbody>().freezeRotation = true;
                 PLAYER.AddComponent<NavMeshAgent>();
                 CAM.transform.position = PLAYER.transform.position;
                 // The camera is parented to the player, so it follows the player's movement and
@@ -373,7 +373,7 @@ public class MAKI : STATUS
         SURFACE.transform.eulerAngles = new Vector3(0, 0, 0);
         // A Unity Plane is 10 units across, so this scales the plane to roughly the level size.
         // For example, a 16-pixel width gives a scale of 1.39, which is about 13.9 units.
-        SURFACE.transform.localScale = new Vector3(LEVEL[INDEX_LEVEL].width * 1f / 11.51f, 1, LEVEL[INDEX_LEVEL].height * 1f / 11.51f);
+        SURFACE.transform.localScale = new Vector3(LEVEL[INDEX_LEVEL].width / 11.51f, 1, LEVEL[INDEX_LEVEL].height / 11.51f);
         SURFACE.transform.position = new Vector3(7.0f, -0.04f, 7.0f);
         SURFACE.AddComponent<NavMeshSurface>().layerMask = LAYER;
         SURFACE.GetComponent<NavMeshSurface>().BuildNavMesh();
@@ -390,7 +390,7 @@ public class MAKI : STATUS
         {
             if (LEVEL_COLORS[A] == Color.white)
             {
-                GameObject NSTATUE = Instantiate(OBJ[4], POS[A] + new Vector3(0, 0, 0), Quaternion.identity);
+                GameObject NSTATUE = Instantiate(OBJ[4], POS[A], Quaternion.identity);
 
                 NSTATUE.transform.eulerAngles = new Vector3(270, 0, 0);
                 NSTATUE.tag = "WALL";
@@ -472,14 +472,10 @@ public class MAKI : STATUS
             // This is elapsed time since Start. For example, T = 3725 shows 01:02:05. Hours wrap
             // at 24.
             float T = Time.time - TEMPO;
-            int H = (int)(((int)T / 3600) % 24);
+            int H = ((int)T / 3600) % 24;
             int M = ((int)T / 60) % 60;
             int S = (int)(T % 60);
-            string TH = H.ToString("00");
-            string TM = M.ToString("00");
-            string TS = S.ToString("00");
-            string TTEMPO = "GAME TIME: " + TH + ":" + TM + ":" + TS;
-            GAMETIME.text = TTEMPO;
+            GAMETIME.text = "GAME TIME: " + H.ToString("00") + ":" + M.ToString("00") + ":" + S.ToString("00");
 
             PLAYER = GameObject.Find("PLAYER");
             CAM = GameObject.Find("Main Camera").GetComponent<Animator>();
