@@ -124,7 +124,7 @@ public class MAKI : STATUS
             if (LEVEL_COLORS[A] == Color.white
             || LEVEL_COLORS[A] == Color.green
             || LEVEL_COLORS[A] == Color.red
-            || LEVEL_COLORS[A] == new Color(0, 0, 1, 1)
+            || LEVEL_COLORS[A] == Color.blue
             || LEVEL_COLORS[A] == new Color(0, 100f / 255, 1, 1)
             || LEVEL_COLORS[A] == new Color(1, 1, 0, 1)
             || LEVEL_COLORS[A] == new Color(200f / 255, 200f / 255, 0, 1)
@@ -298,7 +298,7 @@ public class MAKI : STATUS
     {
         for (int A = 0; A < POS.Length; A++)
         {
-            if (LEVEL_COLORS[A] == new Color(0, 0, 1, 1))
+            if (LEVEL_COLORS[A] == Color.blue)
             {
                 // Objects are lifted half a unit so they sit at mid-height between floor (y 0) and
                 // ceiling (y 1).
@@ -370,7 +370,7 @@ public class MAKI : STATUS
     {
         GameObject SURFACE = GameObject.CreatePrimitive(PrimitiveType.Plane);
        
-        SURFACE.transform.eulerAngles = new Vector3(0, 0, 0);
+        SURFACE.transform.eulerAngles = Vector3.zero;
         // A Unity Plane is 10 units across, so this scales the plane to roughly the level size.
         // For example, a 16-pixel width gives a scale of 1.39, which is about 13.9 units.
         SURFACE.transform.localScale = new Vector3(LEVEL[INDEX_LEVEL].width / 11.51f, 1, LEVEL[INDEX_LEVEL].height / 11.51f);
@@ -594,7 +594,7 @@ public class MAKI : STATUS
     {
         yield return new WaitForSeconds(.4f);
         HP -= DANO;
-        HIT.color = new Color(1, 1, 1, 1);
+        HIT.color = Color.white;
     }
 
     public IEnumerator WALK(int INDEX)
